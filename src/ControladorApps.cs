@@ -43,8 +43,9 @@ public class ControladorApps : MonoBehaviour {
 	}
 	
 	void Update () {
-		// GetKey fires every frame while Escape is held, so salir can run several times.
-		if(Input.GetKey(KeyCode.Escape) ){
+		// Read on release, as StartAppBackPlugin does, so the same press does not also quit from
+		// the title screen that salir shows.
+		if(Input.GetKeyUp(KeyCode.Escape) ){
 			salir();
 		}
 		

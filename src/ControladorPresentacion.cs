@@ -17,6 +17,7 @@ public class ControladorPresentacion : MonoBehaviour {
 	private GameObject fondoHeader;
 	
 	private void Awake(){
+		botonJugar = GameObject.Find("BotonJugar");
 	}
 	
 	// Use this for initialization
@@ -97,16 +98,15 @@ public class ControladorPresentacion : MonoBehaviour {
 		
 	
 		if(funcion!=null){
-			// StartCoroutine by name only finds IEnumerator methods, so mostrarApps, which returns
-			// void, cannot be started this way.
 			StartCoroutine(funcion);
 		}
 		botonApretado = false;
 	}
 	
-	void mostrarApps(){
+	IEnumerator mostrarApps(){
 		// Camera offsets: -10 shows the apps screen, 10 the level screen.
 		Camera.main.SendMessage("cambiarCamara",-10);
+		return null;
 	}
 	
 	IEnumerator mostrarPantallaNiveles(){
