@@ -18,6 +18,8 @@ public static class Escenas
 		Engine.Prefabs["InternalAds"] = InternalAds;
 		Engine.Prefabs["Store"] = Store;
 		Engine.Prefabs["PopupSalir"] = PopupSalir;
+		Engine.Prefabs["BloqueCategoria"] = BloqueCategoria;
+		Engine.Prefabs["BloqueRespuesta"] = BloqueRespuesta;
 	}
 
 	// ------------------------------------------------------------------ scenes
@@ -52,8 +54,9 @@ public static class Escenas
 		GameObject presentacion = Presentacion(musica);
 		datos.moduloApps = Apps();
 		datos.moduloCategorias = Objeto("Categorias", null, 10, 0);
-		Texto("Titulo", datos.moduloCategorias.transform, 0, 3, "Niveles");
-		Juego();
+		Texto("Titulo", datos.moduloCategorias.transform, 0, 3.5f, "Niveles");
+		datos.moduloCategorias.AddComponent<ControladorCategorias>();
+		Juego(musica);
 		Header(camara, presentacion);
 
 		GameObject settings = Boton("BotonSettings", camara.transform, 7.3f, -4.3f, "settings");
@@ -130,9 +133,10 @@ public static class Escenas
 		return apps;
 	}
 
-	private static void Juego()
+	private static void Juego(GameObject musica)
 	{
 		GameObject juego = Objeto("Juego", null, 20, 0);
+		juego.AddComponent<ControladorJuego>().musica = musica;
 		Transform t = juego.transform;
 		Texto("TextoPregunta", t, 0, 3.2f);
 		Imagen("ImagenPregunta", t, 0, 1.3f, null);
@@ -145,7 +149,7 @@ public static class Escenas
 		controlador.sonidoAyuda = Sonido("ayuda");
 		string[] tipos = { "Pistas", "50/50", "Comodin" };
 		for (int i = 0; i < tipos.Length; i++) {
-			GameObject bloque = Boton(tipos[i], ayudas.transform, 0, 2.5f - 1.3f * i, "ayuda", "BloqueAyuda");
+			GameObject bloque = Boton(tipos[i], ayudas.transform, 0, 2.5f - 1.3f * i, null, "BloqueAyuda");
 			bloque.AddComponent<BloqueAyuda>().tipoAyuda = tipos[i];
 			Texto("CantidadVariable", Objeto("Circulo", bloque.transform, 0.4f, 0.4f).transform, 0, 0);
 			Objeto("fondoAyuda", bloque.transform, 0, 0).AddComponent<Animation>().Clip("ayuda", 0.3f);
@@ -180,6 +184,24 @@ public static class Escenas
 		Texto("nombreApp", contenedor, 1, 0.6f);
 		Texto("comentarioApp", contenedor, 1, -0.6f);
 		Imagen("imagen", contenedor, -3, 0, null);
+		return bloque;
+	}
+
+	private static GameObject BloqueCategoria()
+	{
+		GameObject bloque = Boton("BloqueCategoria", null, 0, 0, null, "BloqueCategoria");
+		bloque.transform.localScale = new Vector3(6, 1.2f, 1);
+		bloque.AddComponent<BloqueCategoria>();
+		Texto("Nombre", bloque.transform, 0, 0);
+		return bloque;
+	}
+
+	private static GameObject BloqueRespuesta()
+	{
+		GameObject bloque = Boton("BloqueRespuesta", null, 0, 0, null, "BloqueRespuesta", "bloqueRespuesta");
+		bloque.transform.localScale = new Vector3(5, 1.2f, 1);
+		bloque.AddComponent<BloqueRespuesta>();
+		Objeto("Opcion", bloque.transform, 0, 0).AddComponent<GUIText>();
 		return bloque;
 	}
 

@@ -50,7 +50,7 @@ public static class Program
 	}
 
 	/// <summary>The newest active object of that name, or a path such as BotonLogin/boton.</summary>
-	private static GameObject Buscar(string ruta)
+	public static GameObject Buscar(string ruta)
 	{
 		GameObject objeto = Engine.Activos().LastOrDefault(g => g.name == ruta);
 		if (objeto != null || !ruta.Contains('/')) return objeto;
@@ -59,6 +59,8 @@ public static class Program
 		foreach (string parte in partes.Skip(1)) t = t?.FindChild(parte);
 		return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
 	}
+
+	private static string Ruta(Transform t) => (t.parent == null ? "" : Ruta(t.parent) + "/") + t.name;
 
 	private static float Numero(string texto) => float.Parse(texto, CultureInfo.InvariantCulture);
 
@@ -73,7 +75,7 @@ public static class Program
 			else if (string.IsNullOrEmpty(texto)) texto = g.GetComponent<SpriteRenderer>()?.sprite?.name;
 			Renderer renderer = g.GetComponent<Renderer>();
 			if (renderer != null && renderer.material.color.a < 1) texto += " (alfa " + renderer.material.color.a + ")";
-			if (!string.IsNullOrEmpty(texto)) Console.WriteLine((g.transform.parent == null ? "" : g.transform.parent.name + "/") + g.name + ": " + texto.Replace("\n", " "));
+			if (!string.IsNullOrEmpty(texto)) Console.WriteLine(Ruta(g.transform) + ": " + texto.Replace("\n", " "));
 		}
 	}
 }

@@ -8,10 +8,9 @@ public class InicioTests
 	[Fact]
 	public void ElSplashCargaMainConPuntajeMonedasPublicidadAnaliticaYPideElLogueo()
 	{
-		PlayerPrefs.DeleteAll();
+		Partida.Preparar();
 		PlayerPrefs.SetInt("puntaje", 120);
 		PlayerPrefs.SetInt("monedas", 30);
-		PlayerPrefs.SetInt(Partida.PAQUETE_AD, 1);
 		GameManager.bannerView = null;
 		Engine.CargarEscena("Splash");
 		bool botonJugarAnimado = false;
@@ -44,8 +43,7 @@ public class InicioTests
 		Assert.Equal(1, PlayerPrefs.GetInt(Partida.PAQUETE_AD));
 		Assert.False(GameManager.popup);
 
-		Engine.CargarEscena("Main");
-		Engine.Correr(3);
+		Partida.Cargar();
 		Assert.False(Partida.Activo("InternalAds(Clone)"));
 	}
 

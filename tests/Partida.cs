@@ -20,17 +20,43 @@ public static class Partida
 		Escenas.Registrar();
 	}
 
-	/// <summary>Main loaded afresh on empty prefs (the promoted app already taken unless asked), three seconds run.</summary>
-	public static void Empezar(bool conAnuncio = false, string proxy = null)
+	/// <summary>Empty prefs (the promoted app already taken unless asked) and the state a new process has.</summary>
+	public static void Preparar(bool conAnuncio = false, string proxy = null)
 	{
 		Environment.SetEnvironmentVariable("WWW_PROXY", proxy ?? Proxy);
 		PlayerPrefs.DeleteAll();
 		if (!conAnuncio) PlayerPrefs.SetInt(PAQUETE_AD, 1);
+		GameManager.popup = false;
 		Engine.Errores.Clear();
 		Engine.Impreso.Clear();
 		Engine.Salir = false;
+	}
+
+	/// <summary>Main loaded afresh, three seconds run.</summary>
+	public static void Empezar(bool conAnuncio = false, string proxy = null)
+	{
+		Preparar(conAnuncio, proxy);
+		Cargar();
+	}
+
+	public static void Cargar()
+	{
 		Engine.CargarEscena("Main");
 		Engine.Correr(3);
+	}
+
+	/// <summary>From the title screen to the round of that category.</summary>
+	public static void Jugar(string categoria = "Categoria1")
+	{
+		Hacer("tocar BotonJugar", "tocar " + categoria, "esperar 1");
+	}
+
+	/// <summary>Taps a right or a wrong answer and, unless told, waits for the result to go.</summary>
+	public static void Responder(bool bien, string espera = "1.5")
+	{
+		GameObject bloque = GameObject.FindGameObjectsWithTag("BloqueRespuesta")
+			.First(b => (b.GetComponent<BloqueRespuesta>().textoRespuesta == GameManager.respuestaCorrecta) == bien);
+		Hacer("tocar Juego/" + bloque.name, "esperar " + espera);
 	}
 
 	public static void Hacer(params string[] lineas)
@@ -38,10 +64,10 @@ public static class Partida
 		foreach (string linea in lineas) Program.Ejecutar(linea);
 	}
 
-	/// <summary>The text shown by an active object (TextMesh or GUIText).</summary>
-	public static string Texto(string nombre)
+	/// <summary>The text shown by an active object (TextMesh or GUIText), found as the host's tap finds it.</summary>
+	public static string Texto(string ruta)
 	{
-		GameObject g = Engine.Activos().Last(o => o.name == nombre);
+		GameObject g = Program.Buscar(ruta);
 		return g.GetComponent<TextMesh>()?.text ?? g.GetComponent<GUIText>().text;
 	}
 

@@ -20,6 +20,7 @@ namespace UnityEngine
 	{
 		private static readonly Dictionary<string, HttpClient> clientes = new Dictionary<string, HttpClient>();
 		private readonly byte[] cuerpo = new byte[0];
+		private readonly string url;
 
 		public string text { get; } = "";
 		/// <summary>Null on success; the status or the failure otherwise.</summary>
@@ -31,6 +32,7 @@ namespace UnityEngine
 
 		public WWW(string url, WWWForm formulario)
 		{
+			this.url = url;
 			try {
 				HttpClient cliente = Cliente();
 				HttpResponseMessage respuesta = formulario == null
@@ -44,12 +46,12 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>The body as a texture; width and height come from a PNG header.</summary>
+		/// <summary>The body as a texture named after the file; width and height come from a PNG header.</summary>
 		public Texture2D texture
 		{
 			get {
 				bool png = cuerpo.Length >= 24 && cuerpo[1] == 'P' && cuerpo[2] == 'N' && cuerpo[3] == 'G';
-				return png ? new Texture2D(Entero(16), Entero(20)) : new Texture2D(8, 8);
+				return new Texture2D(png ? Entero(16) : 8, png ? Entero(20) : 8) { name = url.Substring(url.LastIndexOf('/') + 1) };
 			}
 		}
 
