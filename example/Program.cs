@@ -74,7 +74,7 @@ public static class Program
 			if (audio != null && audio.isPlaying) texto = "musica " + audio.clip.name;
 			else if (string.IsNullOrEmpty(texto)) texto = g.GetComponent<SpriteRenderer>()?.sprite?.name;
 			Renderer renderer = g.GetComponent<Renderer>();
-			if (renderer != null && renderer.material.color.a < 1) texto += " (alfa " + renderer.material.color.a + ")";
+			if (renderer != null && renderer.material.color.a < 1) texto = (texto + " (alfa " + renderer.material.color.a + ")").Trim();
 			if (!string.IsNullOrEmpty(texto)) Console.WriteLine(Ruta(g.transform) + ": " + texto.Replace("\n", " "));
 		}
 	}

@@ -98,9 +98,8 @@ public class ControladorLogin : MonoBehaviour {
 	}
 	
 	public void determinarAccion(){
-		// Both branches play the same animation, so the pref has no effect here.
 		if(!GameManager.logueado && PlayerPrefs.GetInt("aceptaLogueo") == 1){
-			botonJugar.GetComponent<Animation>().Play("botonJugar");
+			mostrarLogueo();
 		}
 		else{
 			botonJugar.GetComponent<Animation>().Play("botonJugar");

@@ -20,6 +20,7 @@ public class SettingsHandler: MonoBehaviour {
 
     void Awake() {
         bloqueSonidos = transform.FindChild ("bloqueSonidos").gameObject;
+        bloqueMusica = transform.FindChild ("bloqueMusica").gameObject;
         bloqueVibracion = transform.FindChild ("bloqueVibracion").gameObject;
         textoAviso = transform.FindChild ("Aviso").gameObject;
 
@@ -167,14 +168,19 @@ public class SettingsHandler: MonoBehaviour {
 
 
     /// <summary>
-    /// Any value other than 0 counts as enabled. Music has no block here, so its toggle changes no
-    /// appearance.
+    /// Any value other than 0 counts as enabled.
     /// </summary>
     void determinarHabilitados() {
         if (GameManager.sonidos == 0) {
             switchHabilitacion (false, bloqueSonidos);
         } else {
             switchHabilitacion (true, bloqueSonidos);
+        }
+
+        if (GameManager.musica == 0) {
+            switchHabilitacion (false, bloqueMusica);
+        } else {
+            switchHabilitacion (true, bloqueMusica);
         }
 
         if (GameManager.vibracion == 0) {

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 
@@ -27,6 +28,7 @@ public static class Partida
 		PlayerPrefs.DeleteAll();
 		if (!conAnuncio) PlayerPrefs.SetInt(PAQUETE_AD, 1);
 		GameManager.popup = false;
+		PlayGamesPlatform.SignInRefused = false;
 		Engine.Errores.Clear();
 		Engine.Impreso.Clear();
 		Engine.Salir = false;
@@ -72,6 +74,8 @@ public static class Partida
 	}
 
 	public static bool Activo(string nombre) => GameObject.Find(nombre) != null;
+
+	public static string Sprite(string ruta) => Program.Buscar(ruta).GetComponent<SpriteRenderer>().sprite.name;
 
 	public static bool Impreso(string linea) => Engine.Impreso.Contains(linea);
 }
