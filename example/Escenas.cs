@@ -277,9 +277,9 @@ public static class Escenas
 		BloqueStore("Bloque50", t, 0, "50/50", 2, 40, "Quita dos opciones");
 		BloqueStore("BloqueComodin", t, 5, "Comodin", 1, 50, "Responde por ti");
 		Boton("BotonCerrarStore", t, 6.5f, 3.5f, "cerrar", "CerrarStore");
-		store.AddComponent<ControladorStore>();
-		store.GetComponent<ControladorStore>().sonidoMonedas = Sonido("monedas");
-		store.GetComponent<ControladorStore>().sonidoError = Sonido("error");
+		ControladorStore controlador = store.AddComponent<ControladorStore>();
+		controlador.sonidoMonedas = Sonido("monedas");
+		controlador.sonidoError = Sonido("error");
 		return store;
 	}
 

@@ -14,12 +14,12 @@ namespace UnityEngine
 
 		internal virtual Vector2 Medida => new Vector2(1, 1);
 
-		/// <summary>Centred on the position, sized by the world scale (times the sprite's size).</summary>
+		/// <summary>Sized by the world scale (times the sprite's size); the game reads only the size.</summary>
 		public Bounds bounds
 		{
 			get {
 				Vector3 escala = transform.lossyScale;
-				return new Bounds { center = transform.position, size = new Vector3(escala.x * Medida.x, escala.y * Medida.y, escala.z) };
+				return new Bounds { size = new Vector3(escala.x * Medida.x, escala.y * Medida.y, escala.z) };
 			}
 		}
 	}
@@ -51,8 +51,8 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Rect rect { get; private set; }
-		public float pixelsPerUnit { get; private set; }
+		internal Rect rect;
+		internal float pixelsPerUnit;
 
 		public static Sprite Create(Texture2D textura, Rect rect, Vector2 pivote, float pixelsPorUnidad) =>
 			new Sprite { name = textura.name, rect = rect, pixelsPerUnit = pixelsPorUnidad };
@@ -80,7 +80,7 @@ namespace UnityEngine
 		public Vector3 ScreenToWorldPoint(Vector3 p) =>
 			new Vector3(transform.position.x + (p.x - Screen.width / 2f) * Unidad, transform.position.y + (p.y - Screen.height / 2f) * Unidad, p.z);
 
-		public Vector3 WorldToScreenPoint(Vector3 p) =>
+		internal Vector3 WorldToScreenPoint(Vector3 p) =>
 			new Vector3((p.x - transform.position.x) / Unidad + Screen.width / 2f, (p.y - transform.position.y) / Unidad + Screen.height / 2f, p.z);
 	}
 

@@ -34,7 +34,6 @@ namespace UnityEngine
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		public static Vector3 operator *(Vector3 a, float f) => new Vector3(a.x * f, a.y * f, a.z * f);
 		public static Vector3 operator /(Vector3 a, float f) => new Vector3(a.x / f, a.y / f, a.z / f);
-		public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
 	}
 
 	public struct Quaternion
@@ -57,12 +56,10 @@ namespace UnityEngine
 
 	public struct Rect
 	{
-		public float x, y, width, height;
+		public float width, height;
 
 		public Rect(float x, float y, float ancho, float alto)
 		{
-			this.x = x;
-			this.y = y;
 			width = ancho;
 			height = alto;
 		}
@@ -70,7 +67,7 @@ namespace UnityEngine
 
 	public struct Bounds
 	{
-		public Vector3 center, size;
+		public Vector3 size;
 	}
 
 	public static class Mathf

@@ -132,7 +132,7 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3 lossyScale
+		internal Vector3 lossyScale
 		{
 			get {
 				Vector3 escala = padre == null ? new Vector3(1, 1, 1) : padre.lossyScale;
