@@ -29,7 +29,7 @@ namespace UnityEngine
 		private static Touch[] toquesSiguientes = new Touch[0];
 		private static readonly HashSet<KeyCode> teclasSiguientes = new HashSet<KeyCode>();
 		private static int construyendo;
-		private static long creados, frame;
+		private static long frame;
 		internal static string nivelPendiente;
 
 		// ---------------------------------------------------------------- host
@@ -99,11 +99,7 @@ namespace UnityEngine
 
 		// ---------------------------------------------------------------- objects
 
-		internal static long Registrar(GameObject g)
-		{
-			objetos.Add(g);
-			return ++creados;
-		}
+		internal static void Registrar(GameObject g) => objetos.Add(g);
 
 		/// <summary>Awake and OnEnable of what a builder makes run when it returns, in creation order.</summary>
 		internal static T Construir<T>(Func<T> constructor)
@@ -136,13 +132,15 @@ namespace UnityEngine
 
 		internal static void CambioActivo(GameObject g, bool activo)
 		{
+			if (!activo) {
+				DetenerRutinas(r => !r.dueño.gameObject.activeInHierarchy);
+				return;
+			}
 			foreach (GameObject h in g.transform.Arbol(true).ToList())
-				foreach (MonoBehaviour b in h.componentes.OfType<MonoBehaviour>().ToList()) {
-					if (!activo || b.destruido) continue;
+				foreach (MonoBehaviour b in h.componentes.OfType<MonoBehaviour>().Where(b => !b.destruido).ToList()) {
 					if (b.despierto) Llamar(b, "OnEnable", 0, null);
 					else if (construyendo == 0) Despertar(b);
 				}
-			if (!activo) DetenerRutinas(r => !r.dueño.gameObject.activeInHierarchy);
 		}
 
 		internal static void Destruir(Object o)

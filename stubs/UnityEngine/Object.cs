@@ -55,7 +55,6 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> componentes = new List<Component>();
-		internal readonly long orden;
 		public string tag = "Untagged";
 		public Transform transform { get; }
 		public bool activeSelf { get; private set; } = true;
@@ -66,7 +65,7 @@ namespace UnityEngine
 			name = nombre;
 			transform = new Transform { gameObject = this };
 			componentes.Add(transform);
-			orden = Engine.Registrar(this);
+			Engine.Registrar(this);
 		}
 
 		public T AddComponent<T>() where T : Component, new()
