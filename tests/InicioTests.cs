@@ -33,7 +33,7 @@ public class InicioTests
 	public void DescargarElAnuncioDaSusMonedasAbreElMercadoYNoVuelveAMostrarse()
 	{
 		Partida.Empezar(conAnuncio: true);
-		Assert.Equal("Descarga \"Palabras Cruzadas\"\ny gana +50 monedas!", Partida.Texto("TextoHeader"));
+		Assert.Equal("Descarga \"Juego de prueba 4\"\ny gana +50 monedas!", Partida.Texto("TextoHeader"));
 		Color fondo = GameObject.Find("fondoImg").GetComponent<SpriteRenderer>().color;
 		Assert.Equal((1f, 128 / 255f, 0f), (fondo.r, fondo.g, fondo.b));
 
@@ -66,8 +66,8 @@ public class InicioTests
 		Partida.Hacer("tocar BotonMasJuegos", "esperar 1");
 		Assert.Equal(-10, Camera.main.transform.position.x);
 		string[] nombres = Engine.Activos().Where(g => g.name == "nombreApp").Select(g => g.GetComponent<TextMesh>().text).ToArray();
-		Assert.Equal(new[] { "Adivina la Película", "Adivina el Futbolista", "Cuánto Sabes de Primaria" }, nombres);
-		Assert.Equal("Pon a prueba lo que sabes de fútbol", Engine.Activos().Where(g => g.name == "comentarioApp").ElementAt(1).GetComponent<TextMesh>().text);
+		Assert.Equal(new[] { "Juego de prueba 1", "Juego de prueba 2", "Juego de prueba 3" }, nombres);
+		Assert.Equal("Otro juego inventado, sin tienda real", Engine.Activos().Where(g => g.name == "comentarioApp").ElementAt(1).GetComponent<TextMesh>().text);
 
 		Transform apps = GameObject.Find("Apps").transform;
 		Partida.Hacer("arrastrar Apps 1");
@@ -76,7 +76,7 @@ public class InicioTests
 		Assert.Equal(0, apps.position.y);
 
 		Partida.Hacer("tocar Container/fondo");
-		Assert.Contains(Engine.Impreso, l => l.StartsWith("OpenURL: https://play.google.com/"));
+		Assert.Contains(Engine.Impreso, l => l.StartsWith("OpenURL: https://example.com/"));
 
 		Partida.Hacer("tecla Escape");
 		Assert.Equal(0, ControladorCamara.POSICION_ACTUAL);

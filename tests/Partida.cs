@@ -12,7 +12,7 @@ using Xunit;
 /// </summary>
 public static class Partida
 {
-	public const string PAQUETE_AD = "com.zalrovan.PalabrasCruzadas";
+	public const string PAQUETE_AD = "com.ejemplo.juegodeprueba4";
 	public static readonly Servidor Servidor = new Servidor();
 	public static readonly string Proxy = "http://127.0.0.1:" + Servidor.Puerto;
 
