@@ -37,8 +37,8 @@ public class InternalAds : MonoBehaviour
 	
 	public void inicializar()
 	{
-		// Requires RecuperarDatos.ads with at least one entry, and thumbAd loaded. getAds only
-		// instantiates this popup after both are set.
+		// Requires RecuperarDatos.ads with at least one entry, and thumbAd loaded (null for an ad
+		// without an image). getAds only instantiates this popup after both are set.
 		objeto = (IDictionary) RecuperarDatos.instancia.ads[0];
 		
 		_fondoNegro = (GameObject) Instantiate(Resources.Load("fondoNegro"));
@@ -53,10 +53,13 @@ public class InternalAds : MonoBehaviour
 		_fondoGeneral.GetComponent<SpriteRenderer>().color = new Color(red, green, blue, 1.0f);
 		
 		Texture2D Thumbnail = RecuperarDatos.instancia.thumbAd;
-		// 50 pixels per world unit, with the pivot at the bottom-left corner.
-		Sprite s = Sprite.Create( Thumbnail, new Rect(0.0f, 0.0f, Thumbnail.width, Thumbnail.height), Vector3.zero, 50.0f );		
-		_img.GetComponent<SpriteRenderer>().sprite = s;
-		_img.SetActive(true);
+		// An ad without an image (thumbAd null) shows none.
+		if(Thumbnail != null) {
+			// 50 pixels per world unit, with the pivot at the bottom-left corner.
+			Sprite s = Sprite.Create( Thumbnail, new Rect(0.0f, 0.0f, Thumbnail.width, Thumbnail.height), Vector3.zero, 50.0f );		
+			_img.GetComponent<SpriteRenderer>().sprite = s;
+			_img.SetActive(true);
+		}
 		
 		_textoHeader.GetComponent<TextMesh>().text = "Descarga \"" + objeto["nombre"].ToString() + "\"\n" + 
 													 "y gana +" + objeto["monedas"].ToString() + " monedas!";
@@ -111,6 +114,7 @@ public class InternalAds : MonoBehaviour
 		PlayerPrefs.SetInt(objeto["paquete"].ToString(), 1);
 		_botonApretado = false;
 		GameManager.popup = false;
+		Destroy(this.gameObject);
 	}
 	
 	IEnumerator cerrarAd()

@@ -109,7 +109,7 @@ public class RecuperarDatos : MonoBehaviour
 		form.AddField("categoria", cat);
 		WWW s = new WWW(GameManager.urlWebServer + "request/preguntas/" + GameManager.paquete, form);
 		yield return s;
-		if (!string.IsNullOrEmpty(s.error)) {	
+		if (!string.IsNullOrEmpty(s.error) || s.text == "false") {	
 			print ("Error!!!");
 			error = true;
 			yield return null;
@@ -130,6 +130,7 @@ public class RecuperarDatos : MonoBehaviour
 					if (!string.IsNullOrEmpty(s.error) || s.text == "false") {					
 						print ("Error obteniendo la imagen solicitada");
 						error = true;
+						yield break;
 					} else {					
 						print ("Imagen cargada con exito");
 						Texture2D colorGreyTex = s.texture;
@@ -181,6 +182,7 @@ public class RecuperarDatos : MonoBehaviour
 						if (!string.IsNullOrEmpty(s.error) || s.text == "false") {					
 							print ("Error obteniendo la imagen solicitada");
 							error = true;
+							yield break;
 						} else {					
 							print ("Imagen cargada con exito");
 							Texture2D colorGreyTex = s.texture;
@@ -214,13 +216,15 @@ public class RecuperarDatos : MonoBehaviour
 				// If ads is not a list, this returns with ads still null, so a later call tries
 				// again.
 				if(!(objeto["ads"] is IList)) {
+					check = false;
 					yield break;
 				}
 				ads = objeto["ads"] as IList;
 				thumbAd = new Texture2D(0,0);
 				int i = 0;
-				// thumbAd ends up holding the last ad's image, and only ads[0] is shown.
+				// Only ads[0] is shown, so only its image is downloaded into thumbAd.
 				foreach(IDictionary ad in ads) {
+					if(i > 0) break;
 					string img = ad["img"].ToString();
 					if(img != string.Empty) {				
 						string url = GameManager.urlWebServer + "img/ads/" + img;
@@ -230,6 +234,7 @@ public class RecuperarDatos : MonoBehaviour
 							print ("Error obteniendo la imagen solicitada");
 							error = true;
 							ads = null;
+							yield break;
 						} else {					
 							print ("Imagen cargada con exito");
 							Texture2D colorGreyTex = s.texture;

@@ -42,9 +42,55 @@ public class InicioTests
 		Assert.Equal(50, GameManager.monedas);
 		Assert.Equal(1, PlayerPrefs.GetInt(Partida.PAQUETE_AD));
 		Assert.False(GameManager.popup);
+		Assert.False(Partida.Activo("InternalAds(Clone)"));
 
 		Partida.Cargar();
 		Assert.False(Partida.Activo("InternalAds(Clone)"));
+	}
+
+	private static string Anuncios(params string[] imagenes) => "{\"ads\":[" + string.Join(",", imagenes.Select((img, i) => "{\"nombre\":\"Juego de prueba "
+		+ i + "\",\"paquete\":\"com.ejemplo.juegodeprueba" + i + "\",\"monedas\":10,\"color_fondo\":\"0,0,0\",\"img\":\"" + img + "\"}")) + "]}";
+
+	[Fact]
+	public void ElAnuncioEsElPrimeroConSuImagenOSinNingunaYSinListaNoHayError()
+	{
+		using (ServidorFalso servidor = new ServidorFalso(("request/ads", Anuncios("a.png", "b.png")), ("img/ads/a.png", ""), ("img/ads/b.png", ""))) {
+			Partida.Empezar(proxy: servidor.Proxy);
+			Assert.StartsWith("Descarga \"Juego de prueba 0\"", Partida.Texto("TextoHeader"));
+			Assert.Equal("a.png", Partida.Sprite("Img"));
+		}
+		using (ServidorFalso servidor = new ServidorFalso(("request/ads", Anuncios("")))) {
+			Partida.Empezar(proxy: servidor.Proxy);
+			Assert.StartsWith("Descarga \"Juego de prueba 0\"", Partida.Texto("TextoHeader"));
+			Assert.False(Partida.Activo("Img"));
+		}
+		using (ServidorFalso servidor = new ServidorFalso(("request/ads", "{\"ads\":false}"))) {
+			Partida.Empezar(proxy: servidor.Proxy);
+			Engine.Correr(60);
+			Assert.False(Partida.Activo("Error(Clone)"));
+		}
+	}
+
+	[Fact]
+	public void UnaImagenQueNoLlegaEsUnErrorAunqueSeaLaUltima()
+	{
+		using (ServidorFalso servidor = new ServidorFalso(("request/ads", Anuncios("a.png")))) {
+			Partida.Empezar(proxy: servidor.Proxy);
+			Assert.True(Partida.Activo("Error(Clone)"));
+		}
+
+		// The last app's and the last question's, the levels already downloaded from the real server.
+		Partida.Empezar();
+		Partida.Hacer("tocar BotonJugar");
+		string app = "{\"apps\":[{\"nombre\":\"Juego de prueba 1\",\"comentario\":\"\",\"url\":\"https://example.com/\",\"img\":\"a.png\"}]}";
+		string pregunta = "{\"preguntas\":[{\"id\":1,\"pregunta\":\"?\",\"opciones\":[\"a\",\"b\",\"c\",\"d\"],\"respuesta\":\"a\",\"pista\":\"\",\"puntaje\":10,\"img\":\"a.png\"}],\"borrar\":false}";
+		using (ServidorFalso servidor = new ServidorFalso(("request/apps", app), ("request/preguntas/" + GameManager.paquete, pregunta))) {
+			System.Environment.SetEnvironmentVariable("WWW_PROXY", servidor.Proxy);
+			Partida.Hacer("tocar Categoria1");
+			Assert.Equal(10, GameObject.Find("Error(Clone)").transform.position.x);
+			Partida.Hacer("tocar BotonCerrarError", "tocar BotonMasJuegos");
+			Assert.Equal(-10, GameObject.Find("Error(Clone)").transform.position.x);
+		}
 	}
 
 	[Fact]
@@ -109,6 +155,12 @@ public class InicioTests
 		GameManager.paquete = "com.otro.juego";
 		Camera.main.SendMessage("inicializar");
 		Engine.Correr(0.2f);
+		Assert.True(Partida.Activo("Error(Clone)"));
+
+		Partida.Empezar();
+		Partida.Hacer("tocar BotonJugar");
+		GameManager.paquete = "com.otro.juego";
+		Partida.Hacer("tocar Categoria1");
 		Assert.True(Partida.Activo("Error(Clone)"));
 	}
 

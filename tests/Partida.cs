@@ -1,6 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using GooglePlayGames;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
 using UnityEngine;
 using Xunit;
 
@@ -78,4 +83,25 @@ public static class Partida
 	public static string Sprite(string ruta) => Program.Buscar(ruta).GetComponent<SpriteRenderer>().sprite.name;
 
 	public static bool Impreso(string linea) => Engine.Impreso.Contains(linea);
+}
+
+/// <summary>A server for answers that datos.json can't give: each path under paneltrivia/ given answers
+/// its text, any other a 404.</summary>
+public sealed class ServidorFalso : IDisposable
+{
+	private readonly WebApplication app;
+	public readonly string Proxy;
+
+	public ServidorFalso(params (string ruta, string texto)[] respuestas)
+	{
+		Dictionary<string, string> porRuta = respuestas.ToDictionary(r => "/apps/paneltrivia/" + r.ruta, r => r.texto);
+		WebApplicationBuilder builder = WebApplication.CreateSlimBuilder();
+		builder.WebHost.ConfigureKestrel(k => k.Listen(IPAddress.Loopback, 0));
+		app = builder.Build();
+		app.Run(c => porRuta.TryGetValue(c.Request.Path, out string texto) ? c.Response.WriteAsync(texto) : Results.NotFound().ExecuteAsync(c));
+		app.StartAsync().Wait();
+		Proxy = app.Urls.First();
+	}
+
+	public void Dispose() => app.StopAsync().Wait();
 }
