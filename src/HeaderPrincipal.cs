@@ -143,8 +143,8 @@ public class HeaderPrincipal : MonoBehaviour
 		intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));		
 		AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
 
-		intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), "¿Cuanto Sabes de Primaria?");
-		intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "Descarga gratis la aplicacion en : https://play.google.com/store/apps/details?id=com.zalrovan.cuanto.sabes.primaria");
+		intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), GameManager.NOMBRE_JUEGO);
+		intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "Descarga gratis la aplicacion en : https://play.google.com/store/apps/details?id=" + GameManager.paquete);
 
 		intentObject.Call<AndroidJavaObject>("setType", "text/plain");
 		AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

@@ -136,6 +136,7 @@ public class MenusTests
 
 		Partida.Hacer("tocar BotonShare/boton");
 		Assert.Contains(Engine.Impreso, l => l.StartsWith("Android: [android.intent.action.CHOOSER")
-			&& l.Contains("android.intent.action.SEND text/plain android.intent.extra.SUBJECT=¿Cuanto Sabes de Primaria?"));
+			&& l.Contains("android.intent.action.SEND text/plain android.intent.extra.SUBJECT=" + GameManager.NOMBRE_JUEGO
+			+ " android.intent.extra.TEXT=Descarga gratis la aplicacion en : https://play.google.com/store/apps/details?id=" + GameManager.paquete + "]"));
 	}
 }
