@@ -53,7 +53,7 @@ public class ControladorPresentacion : MonoBehaviour {
 	
 		// Keyboard shortcut for play; GetKey fires every frame while held, but botonApretado stops
 		// repeats.
-		if( Input.GetKey(KeyCode.Space) ){
+		if( Input.GetKey(KeyCode.Space) && !botonApretado ){
 		 	StartCoroutine( boton( GameObject.Find("BotonJugar") ,"mostrarPantallaNiveles") );
 		}
 

@@ -56,10 +56,10 @@ public class ControladorSettings : MonoBehaviour
 			GameManager.popup = true;
 			if(pantallaSettings == null){
 				
-				// Dividing speed and multiplying the wait by timeScale keeps the press at
-				// real-time length; at timeScale 0.5 the speed doubles and a 0.4s clip waits 0.2
+				// Speed 1/timeScale and the wait multiplied by timeScale keep the press at
+				// real-time length; at timeScale 0.5 the speed is 2 and a 0.4s clip waits 0.2
 				// scaled seconds. timeScale 0 would divide by zero.
-				o.GetComponent<Animation>()["boton"].speed /= Time.timeScale;
+				o.GetComponent<Animation>()["boton"].speed = 1 / Time.timeScale;
 				o.GetComponent<Animation>().Play("boton");
 				yield return new WaitForSeconds(o.GetComponent<Animation>()["boton"].length*Time.timeScale);
 

@@ -40,9 +40,9 @@ public class ControladorStore : MonoBehaviour
 	{
 		
 		//Para el tema del boton back de android
-		if(Input.GetKey(KeyCode.Escape)){
-			 // Escape is the Android back button; GetKey repeats while held and nothing here
-			 // blocks a second cerrarStore.
+		if(Input.GetKeyUp(KeyCode.Escape)){
+			 // Escape is the Android back button, read on release so a held key closes the store
+			 // once.
 			 StartCoroutine( cerrarStore() );
 		}
 		
@@ -83,7 +83,7 @@ public class ControladorStore : MonoBehaviour
 		if(o.GetComponent<Animation>()){
 			// Same timeScale compensation as in settings: the press animates in real time even
 			// while the game is slowed.
-			o.GetComponent<Animation>()["boton"].speed /= Time.timeScale;
+			o.GetComponent<Animation>()["boton"].speed = 1 / Time.timeScale;
 			o.GetComponent<Animation>().Play("boton");
 			yield return new WaitForSeconds(o.GetComponent<Animation>()["boton"].length*Time.timeScale);
 		}
