@@ -154,7 +154,7 @@ public class ControladorApps : MonoBehaviour {
 			
 			// Scroll limit is set from the last block's offset; with an empty list topY stays 0
 			// before the dif subtraction.
-			if(i == (((ICollection)apps).Count-1) ){
+			if(i == (apps.Count-1) ){
 				topY = medidas.y*i;
 			}
 			// Staggers the blocks, waiting half the "bloqueApp" clip before creating the next one.

@@ -141,7 +141,6 @@ public class HeaderPrincipal : MonoBehaviour
 		AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
 		AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
 		intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));		
-		AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
 
 		intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), GameManager.NOMBRE_JUEGO);
 		intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "Descarga gratis la aplicacion en : https://play.google.com/store/apps/details?id=" + GameManager.paquete);

@@ -43,7 +43,7 @@ public class RecuperarDatos : MonoBehaviour
 			// next call fetches them again.
 			if(Time.time > startTime + timeout || error)
 			{
-				GameObject l = (GameObject) Instantiate(Resources.Load("Error"), new Vector3(ControladorCamara.POSICION_ACTUAL, -2, 0) , Quaternion.identity);
+				Instantiate(Resources.Load("Error"), new Vector3(ControladorCamara.POSICION_ACTUAL, -2, 0) , Quaternion.identity);
 				check = false;
 				error = false;
 				StopAllCoroutines();
@@ -98,7 +98,7 @@ public class RecuperarDatos : MonoBehaviour
 		string p = PlayerPrefs.GetString("preguntas_" + cat);
 		// The per-category history of served questions is ';'-separated and sent as
 		// preguntas_repetidas. Above 300 entries it is emptied first.
-		string[] array = p.Split(char.Parse(";"));
+		string[] array = p.Split(';');
 		if(array.Length > 300) 
 			PlayerPrefs.SetString("preguntas_" + cat, string.Empty);
 		p = PlayerPrefs.GetString("preguntas_" + cat);
@@ -133,8 +133,7 @@ public class RecuperarDatos : MonoBehaviour
 						yield break;
 					} else {					
 						print ("Imagen cargada con exito");
-						Texture2D colorGreyTex = s.texture;
-						imagenes[i] = colorGreyTex;
+						imagenes[i] = s.texture;
 					}
 				} else {
 					imagenes[i] = null;
@@ -185,8 +184,7 @@ public class RecuperarDatos : MonoBehaviour
 							yield break;
 						} else {					
 							print ("Imagen cargada con exito");
-							Texture2D colorGreyTex = s.texture;
-							thumbsApps[i] = colorGreyTex;
+							thumbsApps[i] = s.texture;
 						}
 					} else 
 						thumbsApps[i] = null;
@@ -237,8 +235,7 @@ public class RecuperarDatos : MonoBehaviour
 							yield break;
 						} else {					
 							print ("Imagen cargada con exito");
-							Texture2D colorGreyTex = s.texture;
-							thumbAd = colorGreyTex;
+							thumbAd = s.texture;
 						}
 					} else 
 						thumbAd = null;
@@ -249,7 +246,7 @@ public class RecuperarDatos : MonoBehaviour
 				// The popup is shown only while the package's PlayerPrefs key is unset (0).
 				// InternalAds sets it to 1.
 				if(PlayerPrefs.GetInt(p["paquete"].ToString()) == 0) {
-					GameObject g = (GameObject) Instantiate(Resources.Load("InternalAds"));
+					Instantiate(Resources.Load("InternalAds"));
 				}
 			}			
 			yield return null;

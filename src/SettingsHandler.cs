@@ -137,8 +137,7 @@ public class SettingsHandler: MonoBehaviour {
         Destroy (gameObject);
         // Camera.main is read after Destroy; Destroy takes effect at the end of the frame, so the
         // message is still sent this frame.
-        Camera a = Camera.main;
-        a.SendMessage ("cambiarCamara", 0);
+        Camera.main.SendMessage ("cambiarCamara", 0);
     }
 
     IEnumerator rate() {
