@@ -27,7 +27,7 @@ public class BonusHandler : MonoBehaviour {
 
 	
 	private IEnumerator autoDestruccion() {
-		yield return new WaitForSeconds(3);
+		yield return new WaitForSeconds(ControladorBonus.DURACION_BONUS);
 		// Playing from normalizedTime 1 at speed -1 runs the "bonus" animation backwards as an
 		// exit.
 		GetComponent<Animation>()["bonus"].speed = -1;

@@ -66,7 +66,7 @@ public class ControladorBonus : MonoBehaviour {
 	private void setPuntajes () {
 		// A bonus is 5 or 10 times the question's score; puntajePregunta "20" gives 100 and 200. A
 		// non-numeric string makes int.Parse throw.
-		puntajeBonusSimple = int.Parse(GameManager.puntajePregunta) * 5;
-		puntajeBonusMega = int.Parse(GameManager.puntajePregunta) * 10;
+		puntajeBonusSimple = int.Parse(GameManager.puntajePregunta) * CANTIDAD_BONUS_SIMPLE;
+		puntajeBonusMega = int.Parse(GameManager.puntajePregunta) * CANTIDAD_BONUS_MEGA;
 	}
 }

@@ -99,12 +99,12 @@ public class RecuperarDatos : MonoBehaviour
 		// The per-category history of served questions is ';'-separated and sent as
 		// preguntas_repetidas. Above 300 entries it is emptied first.
 		string[] array = p.Split(';');
-		if(array.Length > 300) 
+		if(array.Length > GameManager.CANTIDAD_MAXIMA_PREGUNTAS_REPETIDAS) 
 			PlayerPrefs.SetString("preguntas_" + cat, string.Empty);
 		p = PlayerPrefs.GetString("preguntas_" + cat);
 		WWWForm form = new WWWForm();
 		// Ten questions are requested per round.
-		form.AddField("cantidad", 10);
+		form.AddField("cantidad", GameManager.PREGUNTAS_POR_RONDA);
 		form.AddField("preguntas_repetidas", p);
 		form.AddField("categoria", cat);
 		WWW s = new WWW(GameManager.urlWebServer + "request/preguntas/" + GameManager.paquete, form);
