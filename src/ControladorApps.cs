@@ -134,8 +134,8 @@ public class ControladorApps : MonoBehaviour {
 
 			// Blocks start at x = -10 and are stacked downward by one block height for each index.
 			float posicionBloqueApp = -10;
-			float otroY = referenciaTop.transform.position.y-medidas.y*i;
-			Vector3 posicionFinal = new Vector3(posicionBloqueApp, otroY, bloque.transform.position.z);
+			float posicionY = referenciaTop.transform.position.y-medidas.y*i;
+			Vector3 posicionFinal = new Vector3(posicionBloqueApp, posicionY, bloque.transform.position.z);
 			bloque.transform.position = posicionFinal;
 
 			GameObject nombreApp = bloque.transform.FindChild("Container").FindChild("nombreApp").gameObject;
@@ -146,8 +146,8 @@ public class ControladorApps : MonoBehaviour {
 			GameObject img = bloque.transform.FindChild("Container").FindChild("imagen").gameObject;
 			// thumbs is indexed in the same order as apps, so it needs at least as many entries.
 			if(thumbs[i] != null){
-				Texture2D text = thumbs[i];
-				Sprite sp = Sprite.Create(text, new Rect(0, 0, text.width, text.height), Vector3.zero, 100);
+				Texture2D textura = thumbs[i];
+				Sprite sp = Sprite.Create(textura, new Rect(0, 0, textura.width, textura.height), Vector3.zero, 100);
 				
 				img.GetComponent<SpriteRenderer>().sprite = sp;
 			}

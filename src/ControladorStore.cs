@@ -186,11 +186,11 @@ public class ControladorStore : MonoBehaviour
 	
 	void determinarHabilitado(){
 	
-		GameObject[] bloquesAyuda = GameObject.FindGameObjectsWithTag("BloqueStore");
+		GameObject[] bloquesStore = GameObject.FindGameObjectsWithTag("BloqueStore");
 		
-		if(bloquesAyuda.Length>0){
+		if(bloquesStore.Length>0){
 	
-			foreach(GameObject bloque in bloquesAyuda){
+			foreach(GameObject bloque in bloquesStore){
 				
 				int precioBloque = bloque.GetComponent<BloqueStore>().precio;
 				

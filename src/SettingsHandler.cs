@@ -155,9 +155,9 @@ public class SettingsHandler: MonoBehaviour {
     void cambiarSortingLayer() {
         // Every settings block's label is moved to the SuperGUI layer so the text draws above the
         // black background created in Start.
-        GameObject[] o = GameObject.FindGameObjectsWithTag ("BloqueSettings");
-        if (o.Length > 0) {
-            foreach (GameObject bloque in o) {
+        GameObject[] bloques = GameObject.FindGameObjectsWithTag ("BloqueSettings");
+        if (bloques.Length > 0) {
+            foreach (GameObject bloque in bloques) {
                 GameObject texto = bloque.transform.FindChild ("Texto").gameObject;
                 texto.GetComponent<Renderer> ().sortingLayerName = "SuperGUI";
                 texto.GetComponent<Renderer> ().sortingOrder = 2;
