@@ -1,5 +1,9 @@
 using UnityEngine;
 
+/// <summary>
+/// Values are const, so they are compiled into calling code; changing one means rebuilding every
+/// caller to pick it up.
+/// </summary>
 public static class Constantes
 {
     public const string achievement_segundo_paquete = "ACHIEVEMENT_ID_PLACEHOLDER_2";
